@@ -168,7 +168,7 @@ public class ChronoManager : MonoBehaviour
                 var go = hit.collider.gameObject;
                 var parent = go.transform.parent;
                 var nb = parent.GetComponentInChildren<TextMesh>().text;
-                var numberManager = go.GetComponent<NumberManager>();
+                var numberManager = parent.GetComponent<NumberManager>();
                 if (go.activeInHierarchy)
                 {
                     // Compares shown values so that after 111 the sequence wraps, e.g. 112 shows
@@ -328,11 +328,18 @@ public class ChronoManager : MonoBehaviour
     public void BeforeContinue()
     {
         spawn = false;
+        // Continuing from the ad panel uses up the round's continue; resuming from pause does not.
+        if (adPanel.activeSelf)
+            adPlayed = true;
         // Stops IncrementLevel and ShowButtonPanel; they are restarted on the first correct tap.
         StopAllCoroutines();
         pausePanel.SetActive(false);
         defeatPanel.SetActive(false);
         buttonPanel.SetActive(false);
+        adPanel.SetActive(false);
+        // Clears the loss's score panels as Start does, so the next loss shows and saves its own.
+        scorePanel.SetActive(false);
+        bestScorePanel.SetActive(false);
         currentState = GameState.Continue;
     }
 

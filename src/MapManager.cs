@@ -109,6 +109,7 @@ public class MapManager : MonoBehaviour
         num.x = x;
         num.number = nb;
         num.isShown = true;
+        num.isBonus = nb == 111;
     }
 
     public void Destroy(int x, int y)

@@ -12,7 +12,7 @@ public class PanelManager : MonoBehaviour
 
     public void ToSettings()
     {
-        Debug.Log("Settings");
+        StartCoroutine(SceneController.SwitchScene(this, "Options"));
     }
 
     public void ToExit()

@@ -42,9 +42,8 @@ public class RadialBackgroundManager : MonoBehaviour
                 {
                     val = 0.0f;
                 }
-                // Color expects 0 to 1 channels, so these integer values all saturate to full
-                // intensity.
-                Color col = new Color(r, g, b, val);
+                // Color expects 0 to 1 channels, so the 0..255 values are scaled down.
+                Color col = new Color(r / 255f, g / 255f, b / 255f, val);
 
                 mask.SetPixel(x, y, col);
             }
