@@ -97,13 +97,13 @@ public static class Game
             lines.Add(string.Join(" ", buttons.Select(b => "[" + b.gameObject.name + "]")));
         var map = Object.FindObjectsOfType<MapManager>().FirstOrDefault()?.map;
         if (map != null)
-            lines.AddRange(Enumerable.Reverse(map).Select(row => string.Concat(row.Select(tile => Tile(tile).PadLeft(4)))));
+            lines.AddRange(Enumerable.Reverse(map).Select(row => string.Concat(row.Select(tile => Cell(tile).PadLeft(4)))));
         else if (Object.FindObjectsOfType<Collider2D>().Any())
             lines.Add("targets: " + string.Join(" ", Object.FindObjectsOfType<Collider2D>().Select(c => c.transform.parent.gameObject.name)));
         return string.Join(Environment.NewLine, lines);
     }
 
-    private static string Tile(GameObject tile)
+    private static string Cell(GameObject tile)
     {
         var text = tile.GetComponent<TextMesh>().text;
         return tile.activeInHierarchy && text != "" ? text : ".";
