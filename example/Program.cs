@@ -96,10 +96,11 @@ public static class Game
         if (buttons.Any())
             lines.Add(string.Join(" ", buttons.Select(b => "[" + b.gameObject.name + "]")));
         var map = Object.FindObjectsOfType<MapManager>().FirstOrDefault()?.map;
+        var targets = Object.FindObjectsOfType<Collider2D>();
         if (map != null)
             lines.AddRange(Enumerable.Reverse(map).Select(row => string.Concat(row.Select(tile => Cell(tile).PadLeft(4)))));
-        else if (Object.FindObjectsOfType<Collider2D>().Any())
-            lines.Add("targets: " + string.Join(" ", Object.FindObjectsOfType<Collider2D>().Select(c => c.transform.parent.gameObject.name)));
+        else if (targets.Any())
+            lines.Add("targets: " + string.Join(" ", targets.Select(c => c.transform.parent.gameObject.name)));
         return string.Join(Environment.NewLine, lines);
     }
 

@@ -48,7 +48,9 @@ namespace UnityEngine
                 return;
             Time.frameCount++;
             Time.clock += step * Time.timeScale;
-            foreach (var behaviour in Behaviours().Where(b => !b.started))
+            // What a frame adds to the scene starts in the next one.
+            var behaviours = Behaviours();
+            foreach (var behaviour in behaviours.Where(b => !b.started))
             {
                 if (behaviour.live)
                 {
@@ -56,12 +58,12 @@ namespace UnityEngine
                     behaviour.Call("Start");
                 }
             }
-            foreach (var behaviour in Behaviours().Where(b => b.started))
+            foreach (var behaviour in behaviours.Where(b => b.started))
             {
                 if (behaviour.live)
                     behaviour.Call("Update");
             }
-            foreach (var behaviour in Behaviours())
+            foreach (var behaviour in behaviours)
                 behaviour.StepCoroutines();
             Object.EndOfFrame();
             SceneManager.EndOfFrame();
