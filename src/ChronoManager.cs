@@ -223,16 +223,18 @@ public class ChronoManager : MonoBehaviour
                 lastSpawnTime = Time.time;
             }
         }
-        else
+        else if (currentState != GameState.Continue)
         {
-            // A full grid ends the round.
+            // A full grid ends the round; after continuing, the player first gets to tap.
             currentState = GameState.BeforeLose;
         }
     }
 
     IEnumerator ActivateSpawn()
     {
-        yield return new WaitForSeconds(0.1f);
+        // Outlasts the tapped tile's 0.175 s disappear, so that a grid left full by a continue has
+        // a hidden cell for MapManager.Spawn.
+        yield return new WaitForSeconds(0.2f);
         spawn = true;
     }
 

@@ -72,11 +72,10 @@ public class MainMenuManager : MonoBehaviour
         }
         else
         {
-            // Outside the main menu the back button returns to it; GetKey fires every frame while
-            // held.
+            // Outside the main menu the back button returns to it once, on its release.
             if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)
             {
-                if (Input.GetKey(KeyCode.Escape))
+                if (Input.GetKeyUp(KeyCode.Escape))
                 {
                     StartCoroutine(SceneController.SwitchScene(this, "MainMenu"));
                 }

@@ -195,7 +195,9 @@ public class MapManager : MonoBehaviour
         {
             for (var j = 0; j < map[0].Length; j++)
             {
-                if (map[i][j] != null && map[i][j].name == number)
+                // Hidden tiles keep the name of the number they last showed, so only shown ones
+                // count.
+                if (map[i][j] != null && map[i][j].activeSelf && map[i][j].name == number)
                 {
                     return new Vector2(i, j);
                 }

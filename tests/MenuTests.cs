@@ -60,7 +60,6 @@ public class MenuTests : Session
         StartAtMainMenu();
         Game.Run("press Options");
         Assert.StartsWith("-- MainMenu --", Game.Run("back"));
-        Game.Run("wait 0.6");
         Game.Run("back");
         Assert.False(Host.quit);
         Game.Run("back");

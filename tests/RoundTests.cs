@@ -69,10 +69,34 @@ public class RoundTests : Session
     }
 
     [Fact]
-    public void FullGridLoses()
+    public void FullGridLosesAndAContinueLetsThePlayerTap()
     {
         StartRound();
         Assert.Contains("Game over", Game.Run("wait 12"));
+        Assert.DoesNotContain("Game over", Game.Run("press Continue"));
+        Game.Run("tap 1");
+        Game.Run("tap 2");
+        var screen = Game.Run("wait 0.3");
+        Assert.DoesNotContain("Game over", screen);
+        Assert.Contains("Score: 3", screen);
+    }
+
+    [Fact]
+    public void TapLookupSkipsAHiddenTileThatShowedTheSameNumber()
+    {
+        StartAtMainMenu();
+        Game.Run("press Play");
+        var map = GameObject.Find("GameManager").GetComponent<MapManager>();
+        for (var number = 1; number <= 28; number++)
+            map.Spawn(number);
+        map.Destroy(6, 3);
+        Game.Run("wait 0.2");
+        // While the first cell's tile disappears, the last cell is the only hidden one.
+        var name = map.map[0][0].name;
+        map.Destroy(0, 0);
+        map.Spawn(int.Parse(name));
+        Game.Run("wait 0.2");
+        Assert.Equal(new Vector2(6, 3), map.GetPosition(name));
     }
 
     [Fact]
