@@ -158,11 +158,11 @@ public class ChronoManager : MonoBehaviour
         {
             //Detect touch on a number
             var screenPoint = Input.mousePosition;
-            var vector = Camera.main.ScreenToWorldPoint(screenPoint);
-            var vector2 = new Vector2(vector.x, vector.y);
+            var worldPoint = Camera.main.ScreenToWorldPoint(screenPoint);
+            var touchPoint = new Vector2(worldPoint.x, worldPoint.y);
 
             // Check if we hit a number
-            var hit = Physics2D.Raycast(vector2, Vector2.zero);
+            var hit = Physics2D.Raycast(touchPoint, Vector2.zero);
             if (hit.collider != null)
             {
                 var go = hit.collider.gameObject;
@@ -357,10 +357,10 @@ public class ChronoManager : MonoBehaviour
 
     private bool CanSpawn(float currentTime)
     {
-        var TimeElapsedSinceLastSpawn = currentTime - lastSpawnTime;
+        var timeElapsedSinceLastSpawn = currentTime - lastSpawnTime;
         // spawn is false between continuing and the delayed ActivateSpawn, so nothing spawns in
         // that gap.
-        if (TimeElapsedSinceLastSpawn >= currentSpawnInterval && spawn)
+        if (timeElapsedSinceLastSpawn >= currentSpawnInterval && spawn)
         {
             return true;
         }

@@ -30,8 +30,8 @@ public class MapManager : MonoBehaviour
 
     private void Awake()
     {
-        Vector3 width = new Vector3(Screen.width, Screen.height, 0);
-        worldDimensions = Camera.main.ScreenToWorldPoint(width);
+        Vector3 screenSize = new Vector3(Screen.width, Screen.height, 0);
+        worldDimensions = Camera.main.ScreenToWorldPoint(screenSize);
         
         randomizer = new System.Random();
         GameObject gm = GameObject.Find("GameManager");
@@ -112,11 +112,10 @@ public class MapManager : MonoBehaviour
         num.isBonus = nb == 111;
     }
 
-    public void Destroy(int x, int y)
+    public void Destroy(int row, int column)
     {
-        // x is the row index and y the column, matching GetPosition's (row, column) result.
-        var manager = map[x][y].GetComponent<NumberManager>();
-        manager.Disappear(map[x][y]);
+        var manager = map[row][column].GetComponent<NumberManager>();
+        manager.Disappear(map[row][column]);
         currentCount--;
     }
 

@@ -30,13 +30,13 @@ public class RadialBackgroundManager : MonoBehaviour
         {
             for (int x = 0; x < mask.width; ++x)
             {
-                float dy = Vector2.Distance(maskCentre, new Vector2(x, y));
+                float distance = Vector2.Distance(maskCentre, new Vector2(x, y));
                 float val = 1.0f;
                 // Alpha falls linearly with distance from the centre and drops to 0 once below the
                 // threshold d.
-                if (1 - (dy / width) >= d)
+                if (1 - (distance / width) >= d)
                 {
-                    val = 1 - (dy / width);
+                    val = 1 - (distance / width);
                 }
                 else
                 {
