@@ -13,7 +13,6 @@ public class AudioManager : MonoBehaviour
     /// </summary>
     public static AudioManager Main => Camera.main.GetComponent<AudioManager>();
 
-    static Action<Sound> s;
     public Sound PlayNewSound(string soundName, bool loop = false, bool interrupts = false, Action<Sound> callback = null)
     {
         var newSound = NewSound(soundName, loop, interrupts, callback);

@@ -5,8 +5,6 @@ using UnityEngine.SceneManagement;
 
 public class SceneController : MonoBehaviour
 {
-    private static MonoBehaviour obj;
-
     public static IEnumerator SwitchScene(MonoBehaviour obj, string sceneName)
     {
         // Unloads the current scene first; the Single load then replaces any remaining scenes.
