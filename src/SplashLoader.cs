@@ -31,7 +31,7 @@ public class SplashLoader : MonoBehaviour
 		yield return new WaitForSeconds(idleTime); //tempo parado
 
 		// The tutorial writes this key on its first run, so only later launches go to the menu.
-		if((PlayerPrefs.HasKey("alreadyPlayed"))) {
+		if(PlayerPrefs.HasKey("alreadyPlayed")) {
 			SceneManager.LoadScene("MainMenu"); // segunda cena (menu principal)
 		}else{
 			SceneManager.LoadScene("Tutorial");

@@ -186,7 +186,7 @@ public class TutorialManager : MonoBehaviour {
 			eventLandMark = 7; // muda a variavel para que isso dependa do clique.
 		}
 
-		yield return new WaitForSeconds(1.0f); // tempo de espera 
+		yield return new WaitForSeconds(breakTime); // tempo de espera 
 
 		// This is started whatever the stage. From the "3" tap, the scene loads after about 1 +
 		// 0.75 + 1 + 0.2 = 2.95s.
